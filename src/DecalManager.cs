@@ -55,7 +55,7 @@ public class DecalManager : MonoBehaviour
 		m_particleEmitter = particleEmitter;
 
 		// Listener arguments are position then normal, matching CreateSplat.
-		Messenger.AddListener<Vector3, Vector3>("PaintBallManager:CreatePaintBall", CreateSplat);
+		Messenger.AddListener<Vector3, Vector3>("DecalManager:CreateSplat", CreateSplat);
 	}
 
 	/// <summary>
@@ -75,6 +75,8 @@ public class DecalManager : MonoBehaviour
 		Particle particle = new Particle();
 		particle.position = position;
 		particle.rotation = Random.Range(0, 360);
+		m_splats.Add(particle);
+		m_particleEmitter.particles = m_splats.ToArray();
 	}
 
 	/// <summary>

@@ -82,6 +82,8 @@ public class LobbyScreen : MonoBehaviour {
 	}
 	
 	private void InitializeListeners() {
+		Messenger.AddListener("LobbyScreen.Enable", Enable);
+		Messenger.AddListener("LobbyScreen.Disable", Disable);
 	}
 	
 	void Update () {

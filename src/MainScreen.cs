@@ -10,6 +10,8 @@ public class MainScreen : MonoBehaviour
 	
 	public Rect m_toolBarRect = new Rect(0, 0, 200, 100);
 	
+	private string[] m_toolBarChoices = {"Lobby", "Quick Match"};
+	
 	private bool m_spinOnConnection = true;
 	
 	// Use this for initialization
@@ -51,6 +53,18 @@ public class MainScreen : MonoBehaviour
 			FPSCoordinator.instance.enabled = true;	
 		}
 			
+	}
+	
+	void OnGUI() {
+		int choice = GUI.Toolbar(m_toolBarRect, -1, m_toolBarChoices);
+		if(choice == 0) {
+			Messenger.Broadcast("LobbyScreen.Enable");
+			Messenger.Broadcast("MainScreen.Disable");
+		}
+		else if(choice == 1) {
+			Messenger.Broadcast("QuickMatch.Enable");
+			Messenger.Broadcast("MainScreen.Disable");
+		}
 	}
 	
 	void OnConnectedToPhoton() 

@@ -136,6 +136,11 @@ public class PaintBall : MonoBehaviour
 
 		m_transform = transform;
 
+		// Start where the ball was put, heading the way it faces.
+		m_actualPos = m_virtualPos = m_transform.position;
+		m_velocity = m_transform.forward * m_initialVelocity;
+		m_firstUpdate = m_firePoint != null;
+
 		//Destroy bullet after 7 secs...
 		Destroy(gameObject, 7.0f);
 

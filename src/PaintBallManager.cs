@@ -69,6 +69,7 @@ public class PaintBallManager : MonoBehaviour
 		// Speed is taken from the length of direction, so callers encode speed in it; LookAt uses
 		// only its heading.
 		paintBallCopy.m_initialVelocity = direction.magnitude;
+		paintBallCopy.m_owner = PhotonNetwork.player;
 	}
 
 	/// <summary>

@@ -45,6 +45,17 @@ public class QuickMatchInitializer : MonoBehaviour {
 	}
 	
 	void OnLevelWasLoaded() {
-		
+		if(!m_enabled)
+			return;
+		PhotonNetwork.isMessageQueueRunning = true;
+		PhotonNetwork.JoinRandomRoom();
+	}
+	
+	void OnPhotonRandomJoinFailed() {
+		CreateGame();
+	}
+	
+	void OnJoinedRoom() {
+		m_enabled = false;
 	}
 }

@@ -151,6 +151,18 @@ public class ReadyRoom : MonoBehaviour {
                     }
                 }
             }
+
+            // Every player is ready: the match starts.
+            bool allReady = true;
+            for (i = 0; i < players.Length; i++)
+            {
+                allReady &= PlayerManager.GetIsReady(players[i]);
+            }
+            if (allReady)
+            {
+                RoomManager.state = RoomState.IN_MATCH;
+                Application.LoadLevel(levelToLoad);
+            }
         }
     }
     
@@ -175,8 +187,8 @@ public class ReadyRoom : MonoBehaviour {
             playerNameLabel = GameObject.Find("Name").GetComponent<UILabel>();
             levelNameLabel.text = levelToLoad;
             playerNameLabel.text = PhotonNetwork.player.name;
-    // Seeded with the current array, so FixedUpdate rebuilds rows only when the reference differs.
-    lastPlayerList = PhotonNetwork.playerList;
+    // Cleared, so the next FixedUpdate builds the rows of the players already in the room.
+    lastPlayerList = null;
         }
 
     }

@@ -1,0 +1,41 @@
+// Stand-in for the decal system (a renderer piece): a quad mesh at a hit, and an object under the target that shows it.
+using UnityEngine;
+
+[System.Serializable]
+public class DecalType
+{
+	public Material i_material;
+	public float i_size = 0.5f;
+}
+
+public static class DecalCreator
+{
+	/// <summary>A quad at the point facing against the direction, in the target's space.</summary>
+	public static Mesh CreateDecalMesh(DecalType type, Vector3 point, Vector3 direction, GameObject target)
+	{
+		Quaternion facing = Quaternion.LookRotation(direction, Mathf.Abs(direction.normalized.y) > 0.99f ? Vector3.forward : Vector3.up);
+		Vector3 right = facing * Vector3.right * (type.i_size * 0.5f), up = facing * Vector3.up * (type.i_size * 0.5f);
+		Vector3 back = -direction.normalized;
+		Mesh mesh = new Mesh();
+		mesh.name = "Decal";
+		mesh.vertices = new Vector3[4];
+		Vector3[] corners = { -right - up, right - up, right + up, -right + up };
+		for (int i = 0; i < 4; i++) mesh.vertices[i] = target.transform.InverseTransformPoint(point + corners[i] + back * 0.01f);
+		mesh.normals = new Vector3[] { back, back, back, back };
+		mesh.uv = new Vector2[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		mesh.triangles = new int[] { 0, 2, 1, 0, 3, 2 };
+		return mesh;
+	}
+
+	/// <summary>A child of the target with the mesh and the material.</summary>
+	public static GameObject CreateDynamicDecal(Mesh mesh, GameObject target, DecalType type, Material material)
+	{
+		GameObject decal = new GameObject("Decal");
+		decal.transform.parent = target.transform;
+		decal.transform.localPosition = Vector3.zero;
+		decal.transform.localRotation = Quaternion.identity;
+		decal.AddComponent<MeshFilter>().mesh = mesh;
+		decal.AddComponent<MeshRenderer>().material = material;
+		return decal;
+	}
+}
