@@ -27,6 +27,7 @@ public abstract class World : IDisposable
 		}
 		Environment.SetEnvironmentVariable("PORTAL_URL", s_portalUrl);
 		EngineHost.Reset();
+		RoomManager.state = RoomState.NORMAL;
 		Scenes.Register();
 	}
 
