@@ -1,0 +1,142 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests : World
+{
+	static PaintBallManager Match()
+	{
+		EngineHost.LoadScene("TestMatchScene");
+		Frames(1);
+		return Find("PaintBallManager").GetComponent<PaintBallManager>();
+	}
+
+	static GameObject Box(string name, Vector3 position, Vector3 size)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>().size = size;
+		return go;
+	}
+
+	static PaintBall Ball() { return Array.Find(UnityEngine.Object.FindObjectsOfType(typeof(PaintBall)), o => true) as PaintBall; }
+
+	[Fact]
+	public void APaintBallFliesAndSplatsOnAWall()
+	{
+		Match().CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, new Vector3(0, 1, 0));
+		Frames(1);
+		PaintBall ball = Ball();
+		Assert.Equal(new Vector3(0, 1, 1), ball.transform.position, new Within(0.01f));
+		Frames(25);
+		Assert.True(ball == null);
+		Transform decal = Find("Wall").transform.Find("Decal");
+		Assert.Equal("Splat", decal.GetComponent<MeshRenderer>().material.name);
+		Vector3[] corners = decal.GetComponent<MeshFilter>().mesh.vertices;
+		Vector3 centre = decal.TransformPoint((corners[0] + corners[2]) * 0.5f);
+		Assert.Equal(new Vector3(0, centre.y, 19.49f), centre, new Within(0.001f));
+		Assert.InRange(centre.y, 0.2f, 0.3f);
+		Assert.Equal(Vector3.back, Find("SplatEffect(Clone)").transform.up);
+		Assert.Equal(0, Find("SplatEffect(Clone)").transform.childCount);
+		Assert.True(Active("Drop"));
+	}
+
+	[Fact]
+	public void APaintBallHitOnAPlayerCountsAnOutAndTheShootersPoints()
+	{
+		Match();
+		Run("other room Bob Arena 8 TestMatchScene");
+		PhotonPlayer bob = PhotonNetwork.Server.FindPlayer("Bob");
+		Box("Bob", new Vector3(0, 0, 10), Vector3.one).AddComponent<CharDamageReceiver>().owner = bob;
+		Scenes.paintBallPrefab.m_damage = 2.6f;
+		Find("PaintBallManager").GetComponent<PaintBallManager>().CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
+		Frames(15);
+		Assert.Null(Ball());
+		Assert.Equal(1, PlayerManager.GetDeathCount(bob));
+		Assert.Equal(3, PlayerManager.GetGoalScore(PhotonNetwork.player));
+		Assert.True(Active("ImpactSound(Clone)"));
+		Assert.Null(Find("Wall").transform.Find("Decal"));
+	}
+
+	[Fact]
+	public void ANearMissWooshesAndAnOwnShotWearsThePlayersColour()
+	{
+		PaintBallManager manager = Match();
+		Box("Runner", new Vector3(1.2f, 0, 8), Vector3.one).tag = "Player";
+		GameObject gun = new GameObject("Gun");
+		gun.transform.position = new Vector3(0, -0.5f, 0);
+		Scenes.paintBallPrefab.firePoint = gun.transform;
+		PlayerStatistics.instance.paintballColor = Color.green;
+		manager.CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
+		Frames(2);
+		PaintBall ball = Ball();
+		Assert.Equal(Color.green, ball.renderer.material.color);
+		Assert.Equal(Color.green, ball.m_splatPrefab[0].i_material.color);
+		Assert.Same(gun.transform, Find("ShotSound(Clone)").transform.parent);
+		Assert.Equal(new Vector3(0, -0.5f, 1), ball.transform.position, new Within(0.05f));
+		Assert.False(ball.audio.isPlaying);
+		Frames(8);
+		Assert.Equal("woosh", ball.audio.clip.name);
+		Assert.True(ball.audio.isPlaying);
+	}
+
+	[Fact]
+	public void APaintBallThatHitsNothingLivesSevenSeconds()
+	{
+		Match().CreatePaintBall(Scenes.paintBallPrefab, Vector3.up * 30, Vector3.zero);
+		Frames(349);
+		Assert.NotNull(Ball());
+		Frames(2);
+		Assert.Null(Ball());
+	}
+
+	[Fact]
+	public void ThePaintBallManagerMakesABallAtTheStartHeadingAlongTheDirection()
+	{
+		Match().CreatePaintBall(Scenes.paintBallPrefab, new Vector3(30, 0, 40), new Vector3(5, 2, 0));
+		PaintBall ball = Ball();
+		Assert.Equal(new Vector3(5, 2, 0), ball.transform.position);
+		Assert.Equal(new Vector3(0.6f, 0, 0.8f), ball.transform.forward);
+		Assert.Equal(50, ball.m_initialVelocity, 3);
+		Assert.Same(PhotonNetwork.player, ball.m_owner);
+		Frames(1);
+		Assert.Equal(new Vector3(5.6f, 2 - 9.3f * 0.02f * 0.02f, 0.8f), ball.transform.position, new Within(0.0001f));
+	}
+
+	[Fact]
+	public void TheDecalManagerKeepsASplatParticlePerSplat()
+	{
+		Match();
+		DecalManager.Instance.CreateSplat(new Vector3(1, 2, 3), Vector3.up);
+		DecalManager.Instance.CreateSplat(new Vector3(4, 5, 6), Vector3.up);
+		Particle[] splats = Find("DecalManager").GetComponent<ParticleEmitter>().particles;
+		Assert.Equal(new Vector3[] { new Vector3(1, 2, 3), new Vector3(4, 5, 6) }, Array.ConvertAll(splats, p => p.position));
+		Assert.InRange(splats[1].rotation, 0, 359);
+		Assert.Throws<InvalidOperationException>(() => Messenger.AddListener<Vector3, Vector3>("PaintBallManager:CreatePaintBall", DecalManager.Instance.CreateSplat));
+	}
+
+	[Fact]
+	public void ANetRoomRowJoinsItsRoomAndAFullRoomRefuses()
+	{
+		Host.Start();
+		Run("other room Bob Duel 2 TestMatchScene", "other join Cat Duel", "other room Dan Open 4 TestMatchScene");
+		RoomInfo[] rooms = PhotonNetwork.GetRoomList();
+		Assert.Equal("2/2", Array.Find(rooms, r => r.name == "Duel").playerCount + "/" + Array.Find(rooms, r => r.name == "Duel").maxPlayers);
+		new FPSNetRoom(Array.Find(rooms, r => r.name == "Duel")).Connect();
+		Frames(2);
+		Assert.Null(PhotonNetwork.room);
+		Assert.False(PhotonNetwork.Server.CreateRoom("Eve", "Open", 4, null));
+		new FPSNetRoom(Array.Find(rooms, r => r.name == "Open")).Connect();
+		Frames(2);
+		Assert.Equal("Open", PhotonNetwork.room.name);
+	}
+}
+
+/// <summary>Vectors equal within a distance.</summary>
+public class Within : System.Collections.Generic.IEqualityComparer<Vector3>
+{
+	readonly float m_distance;
+	public Within(float distance) { m_distance = distance; }
+	public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) <= m_distance; }
+	public int GetHashCode(Vector3 v) { return 0; }
+}
