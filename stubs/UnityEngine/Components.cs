@@ -30,11 +30,12 @@ namespace UnityEngine
 		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 		public void AddMixingTransform(Transform mix) { m_mixing.Add(mix); }
 
+		/// <summary>A fade already heading for the same target keeps its pace.</summary>
 		internal void FadeTo(float target, float fadeLength)
 		{
-			m_targetWeight = target;
 			if (fadeLength <= 0) { weight = target; m_fadeSpeed = 0; }
-			else m_fadeSpeed = Math.Abs(target - weight) / fadeLength;
+			else if (target != m_targetWeight || m_fadeSpeed <= 0) m_fadeSpeed = Math.Abs(target - weight) / fadeLength;
+			m_targetWeight = target;
 		}
 	}
 
