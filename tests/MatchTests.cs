@@ -42,20 +42,27 @@ public class MatchTests : World
 	}
 
 	[Fact]
-	public void APaintBallHitOnAPlayerCountsAnOutAndTheShootersPoints()
+	public void APaintBallHitOnAPlayerShowsAsAnOutAndTheShootersPointsOnTheScoreboard()
 	{
-		Match();
+		Host.Start();
 		Run("other room Bob Arena 8 TestMatchScene");
+		PhotonNetwork.JoinRoom("Arena");
+		PaintBallManager manager = Match();
 		PhotonPlayer bob = PhotonNetwork.Server.FindPlayer("Bob");
 		Box("Bob", new Vector3(0, 0, 10), Vector3.one).AddComponent<CharDamageReceiver>().owner = bob;
 		Scenes.paintBallPrefab.m_damage = 2.6f;
-		Find("PaintBallManager").GetComponent<PaintBallManager>().CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
+		manager.CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
 		Frames(15);
 		Assert.Null(Ball());
-		Assert.Equal(1, PlayerManager.GetDeathCount(bob));
-		Assert.Equal(3, PlayerManager.GetGoalScore(PhotonNetwork.player));
 		Assert.True(Active("ImpactSound(Clone)"));
 		Assert.Null(Find("Wall").transform.Find("Decal"));
+		Run("key Tab");
+		Assert.Equal(new string[] { "Bob", "0", "1", "0.00" }, new string[] { Text("Name"), Text("Points"), Text("Out"), Text("Ratio") });
+		Assert.Equal(new string[] { "3", "0", "3" }, new string[] { Text("Points#2"), Text("Out#2"), Text("Ratio#2") });
+		bob.customProperties["GoalScore"] = 5;
+		bob.customProperties["DeathCount"] = 2;
+		Frames(1);
+		Assert.Equal("2.50", Text("Ratio"));
 	}
 
 	[Fact]
