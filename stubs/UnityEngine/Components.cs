@@ -95,9 +95,6 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in m_states) Halt(s); m_queued.Clear(); m_queuedWaitFor.Clear(); }
 
-		public bool isPlaying { get { foreach (AnimationState s in m_states) if (s.enabled) return true; return false; } }
-
-		public void Blend(string name) { Blend(name, 1, 0.3f); }
 		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
 		public void Blend(string name, float targetWeight, float fadeLength)
 		{
@@ -107,7 +104,6 @@ namespace UnityEngine
 			state.FadeTo(targetWeight, fadeLength);
 		}
 
-		public void CrossFade(string name) { CrossFade(name, 0.3f); }
 		public void CrossFade(string name, float fadeLength)
 		{
 			AnimationState state = this[name];

@@ -84,7 +84,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -96,7 +95,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy { get { return m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy); } }
 		/// <summary>The engine's old flag: reads whether the object is active in the scene, sets its own state.</summary>
 		public bool active { get { return activeInHierarchy; } set { m_activeSelf = value; } }
@@ -131,8 +129,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents() { return m_components.ToArray(); }
-
 		/// <summary>An active object of that name.</summary>
 		public static GameObject Find(string name)
 		{
@@ -143,7 +139,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string t) { return tag == t; }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -176,7 +171,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
 		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
@@ -201,7 +195,6 @@ namespace UnityEngine
 		internal bool m_started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine
@@ -212,9 +205,7 @@ namespace UnityEngine
 		internal bool m_done;
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_seconds;
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
@@ -291,7 +282,6 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
-			Time.frameCount++;
 			Time.time += Time.deltaTime;
 			Input.BeginFrame();
 			EachRunning("FixedUpdate");

@@ -98,7 +98,6 @@ namespace UnityEngine
 			Application.Reset();
 			QualitySettings.Reset();
 			Time.time = 0;
-			Time.frameCount = 0;
 		}
 	}
 }

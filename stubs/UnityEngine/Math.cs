@@ -185,7 +185,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; } = 0.02f;
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 	}
 
@@ -204,5 +203,5 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public enum KeyCode { None, Tab, Escape, Return, Space }
+	public enum KeyCode { None, Tab }
 }
