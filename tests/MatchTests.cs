@@ -36,7 +36,7 @@ public class MatchTests : World
 		Vector3 centre = decal.TransformPoint((corners[0] + corners[2]) * 0.5f);
 		Assert.Equal(new Vector3(0, centre.y, 19.49f), centre, new Within(0.001f));
 		Assert.InRange(centre.y, 0.2f, 0.3f);
-		Assert.Equal(Vector3.back, Find("SplatEffect(Clone)").transform.up);
+		Assert.Equal(new Vector3(0, 0, -1), Find("SplatEffect(Clone)").transform.up);
 		Assert.Equal(0, Find("SplatEffect(Clone)").transform.childCount);
 		Assert.True(Active("Drop"));
 	}
@@ -144,6 +144,6 @@ public class Within : System.Collections.Generic.IEqualityComparer<Vector3>
 {
 	readonly float m_distance;
 	public Within(float distance) { m_distance = distance; }
-	public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) <= m_distance; }
+	public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude <= m_distance; }
 	public int GetHashCode(Vector3 v) { return 0; }
 }

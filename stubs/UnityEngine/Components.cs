@@ -432,7 +432,6 @@ namespace UnityEngine
 		public float rotation;
 		public float size;
 		public Color color;
-		public float energy;
 	}
 
 	public class ParticleEmitter : Component
