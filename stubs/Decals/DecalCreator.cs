@@ -21,9 +21,6 @@ public static class DecalCreator
 		mesh.vertices = new Vector3[4];
 		Vector3[] corners = { -right - up, right - up, right + up, -right + up };
 		for (int i = 0; i < 4; i++) mesh.vertices[i] = target.transform.InverseTransformPoint(point + corners[i] + back * 0.01f);
-		mesh.normals = new Vector3[] { back, back, back, back };
-		mesh.uv = new Vector2[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-		mesh.triangles = new int[] { 0, 2, 1, 0, 3, 2 };
 		return mesh;
 	}
 

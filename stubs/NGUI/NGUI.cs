@@ -47,7 +47,7 @@ public class UIGrid : MonoBehaviour
 
 public class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+	public enum Method { Linear, EaseOut }
 
 	float m_factor;
 	float m_direction = 1;
@@ -68,9 +68,7 @@ public class UITweener : MonoBehaviour
 	{
 		m_factor = Mathf.Clamp01(m_factor + m_direction * Time.deltaTime / Mathf.Abs(duration));
 		float t = m_factor;
-		if (method == Method.EaseIn) t = 1 - Mathf.Sin(0.5f * Mathf.PI * (1 - t));
-		else if (method == Method.EaseOut) t = Mathf.Sin(0.5f * Mathf.PI * t);
-		else if (method == Method.EaseInOut) t = t - Mathf.Sin(t * 2 * Mathf.PI) / (2 * Mathf.PI);
+		if (method == Method.EaseOut) t = Mathf.Sin(0.5f * Mathf.PI * t);
 		OnUpdate(t);
 		if ((m_direction > 0 && m_factor >= 1) || (m_direction < 0 && m_factor <= 0))
 		{

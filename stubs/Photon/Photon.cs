@@ -167,12 +167,11 @@ public static class PhotonNetwork
 	{
 		if (!InLobby("CreateRoom")) return false;
 		Room created = MakeRoom(s_lobbyKey, roomName, maxPlayers, customRoomProperties);
-		if (created == null) { Send("OnPhotonCreateRoomFailed"); return false; }
+		if (created == null) return false;
 		created.visible = isVisible;
 		created.open = isOpen;
 		Enter(created, player);
 		room = created;
-		Send("OnCreatedRoom");
 		Send("OnJoinedRoom");
 		return true;
 	}

@@ -37,7 +37,6 @@ public class PortalServer
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
 
-	public void Stop() { m_listener.Close(); }
 
 	void Serve()
 	{

@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		Task m_task;
-		public string url { get; private set; }
 		public string text { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return m_task.IsCompleted; } }
@@ -31,7 +30,6 @@ namespace UnityEngine
 				Uri u = new Uri(url);
 				url = portal.TrimEnd('/') + u.PathAndQuery;
 			}
-			this.url = url;
 			text = string.Empty;
 			m_task = Send(url, form.m_fields);
 		}

@@ -42,15 +42,8 @@ namespace UnityEngine
 		/// <summary>A direct child by name, or a path of names separated by '/'.</summary>
 		public Transform Find(string name)
 		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.m_children) if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
+			foreach (Transform c in m_children) if (c.name == name) return c;
+			return null;
 		}
 		public Transform FindChild(string name) { return Find(name); }
 
