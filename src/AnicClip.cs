@@ -136,7 +136,7 @@ public class AnicClip
 	private bool ManageBlend(float testPoint, float other, float currentSpeed)
 	{
 		float blendAmount;
-		float testDist = testPoint - currentSpeed;
+		float testDist = Mathf.Abs(testPoint - currentSpeed);
 		if(Mathf.Abs(testPoint - currentSpeed) < m_blendLength)
 		{
 			// For example, testPoint 2, other 0.05, blend length 1 and speed 1.5 give testDist

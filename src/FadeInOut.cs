@@ -47,6 +47,7 @@ public class FadeInOut : MonoBehaviour {
             m_baseVolume = m_audio.volume;
             m_basePitch = m_audio.pitch;
             m_targetPitch = m_basePitch;
+            m_curPitch = m_basePitch;
 
             // Deal with initial sound state
             if (!m_soundEnabled)

@@ -83,7 +83,6 @@ public class LobbyScreen : MonoBehaviour {
 	
 	private void InitializeListeners() {
 		Messenger.AddListener("LobbyScreen.Enable", Enable);
-		Messenger.AddListener("LobbyScreen.Disable", Disable);
 	}
 	
 	void Update () {
@@ -340,6 +339,7 @@ public class LobbyScreen : MonoBehaviour {
 			crSettings.m_gameType = (NetGameType)m_selectedGameType;
 			crSettings.m_roomName = m_newRoomName;
 			crSettings.m_respawnWait = 10;
+			crSettings.m_levelName = m_pickedLevel < 0 ? m_levels[0] : m_levels[m_pickedLevel];
 			Debug.Log(m_newRoomName);
 			Messenger.Broadcast<CreateRoomSettings>("CreateRoom", crSettings);
 		}

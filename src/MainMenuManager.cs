@@ -291,7 +291,7 @@ public class MainMenuManager : MonoBehaviour
 
     private void OnAsiaClick()
     {
-
+        selectedServer = Server.Asia;
     }
 
     private void OnDisconnectedFromPhoton()
