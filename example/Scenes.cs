@@ -256,6 +256,35 @@ public static class Scenes
 		wall.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
 		wall.AddComponent<MeshRenderer>();
 
+		// The player's first-person arms, their fields set before Awake as the prefab holds them.
+		Camera gunCam = Make("GunCam", null).AddComponent<Camera>();
+		Transform home = Make("Home", null).transform, sight = Make("Sight", null).transform;
+		sight.position = new Vector3(0, 0.1f, 0.2f);
+		Object.Instantiate(EngineHost.Prefab(() => {
+			GameObject arms = new GameObject("Arms");
+			Animation animation = arms.AddComponent<Animation>();
+			foreach (string loop in new string[] { "Walking", "rifle_hip_idle" })
+			{
+				animation.AddClip(new AnimationClip(loop, 1), loop);
+				animation[loop].wrapMode = WrapMode.Loop;
+			}
+			foreach (string once in new string[] { "Reload", "Fire" }) animation.AddClip(new AnimationClip(once, 0.5f), once);
+			FPAnimController controller = arms.AddComponent<FPAnimController>();
+			controller.m_gunPivot = Make("Pivot", arms).transform;
+			controller.m_homePosition = home;
+			controller.m_sightPosition = sight;
+			controller.m_gunCam = gunCam.transform;
+			controller.m_mainCam = camera.transform;
+			controller.m_sightSpeed = 4;
+			controller.m_camAnimator = new CameraAnimator();
+			controller.m_camAnimator.m_camera = camera.transform;
+			controller.m_camAnimator.m_walkAnimation = "Walking";
+			controller.m_camAnimator.m_bounceMagnitude = 0.1f;
+			controller.m_GunClip = Make("GunClip", arms).transform;
+			controller.m_GunClip.gameObject.AddComponent<MeshRenderer>();
+			return arms;
+		}));
+
 		Make("PaintBallManager", null).AddComponent<PaintBallManager>();
 		GameObject decals = Make("DecalManager", null);
 		decals.AddComponent<ParticleEmitter>();
@@ -287,7 +316,9 @@ public static class Scenes
 		sound.AddComponent<AudioSource>().clip = Clip(name, 0.3f);
 		ModAudioSource mod = sound.AddComponent<ModAudioSource>();
 		mod.m_volume = 0.8f;
+		mod.m_volumeRandom = 0.1f;
 		mod.m_pitch = 1;
+		mod.m_pitchRandom = 0.1f;
 		return sound;
 	}
 }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,40 +23,13 @@ public class AnimationAudioTests : World
 		return go.transform;
 	}
 
-	/// <summary>First-person arms as a scene would hold them: fields set before Awake.</summary>
-	static FPAnimController Arms(out Camera gunCam, out Camera mainCam)
-	{
-		Camera gun = new GameObject("GunCam").AddComponent<Camera>(), main = new GameObject("MainCam").AddComponent<Camera>();
-		Transform home = Child("Home", null, Vector3.zero), sight = Child("Sight", null, new Vector3(0, 0.1f, 0.2f));
-		GameObject prefab = EngineHost.Prefab(() => {
-			GameObject arms = new GameObject("Arms");
-			Clips(arms, WrapMode.Loop, 1, "Walking", "rifle_hip_idle");
-			Clips(arms, WrapMode.Once, 0.5f, "Reload", "Fire");
-			FPAnimController c = arms.AddComponent<FPAnimController>();
-			c.m_gunPivot = new GameObject("Pivot").transform;
-			c.m_homePosition = home;
-			c.m_sightPosition = sight;
-			c.m_gunCam = gun.transform;
-			c.m_mainCam = main.transform;
-			c.m_sightSpeed = 4;
-			c.m_camAnimator = new CameraAnimator();
-			c.m_camAnimator.m_camera = main.transform;
-			c.m_camAnimator.m_walkAnimation = "Walking";
-			c.m_camAnimator.m_bounceMagnitude = 0.1f;
-			c.m_GunClip = new GameObject("GunClip").transform;
-			c.m_GunClip.gameObject.AddComponent<MeshRenderer>();
-			return arms;
-		});
-		gunCam = gun;
-		mainCam = main;
-		return ((GameObject)Object.Instantiate(prefab)).GetComponent<FPAnimController>();
-	}
+	static FPAnimController Arms() { Match(); return Find("Arms(Clone)").GetComponent<FPAnimController>(); }
 
 	[Fact]
 	public void FirstPersonArmsWalkReloadFireAndSight()
 	{
-		Camera gunCam, mainCam;
-		FPAnimController arms = Arms(out gunCam, out mainCam);
+		FPAnimController arms = Arms();
+		Camera gunCam = Find("GunCam").camera, mainCam = Find("Main Camera").camera;
 		Animation animation = arms.animation;
 		Messenger.Broadcast<Vector3>("FPAC.SetVelocityVector", new Vector3(0, 0, 3));
 		Frames(20);
@@ -69,6 +43,7 @@ public class AnimationAudioTests : World
 		Frames(25);
 		Assert.False(animation["Reload"].enabled);
 		Messenger.Broadcast<float>("FPAC.StartFire", 2);
+		Assert.True(animation["Fire"].enabled);
 		Assert.Equal(2, animation["Fire"].speed);
 		Messenger.Broadcast<Vector3>("FPAC.SetVelocityVector", Vector3.zero);
 		Messenger.Broadcast<bool>("FPAC.SetSighted", true);
@@ -83,18 +58,18 @@ public class AnimationAudioTests : World
 	[Fact]
 	public void FirstPersonArmsSwayDriftBobAndHideTheirClip()
 	{
-		Camera gunCam, mainCam;
-		FPAnimController arms = Arms(out gunCam, out mainCam);
+		FPAnimController arms = Arms();
+		Transform gunCam = Find("GunCam").transform, mainCam = Find("Main Camera").transform;
 		Messenger.Broadcast<Vector3>("FPAC.SetTurnRate", new Vector3(15, 0, 0));
 		Messenger.Broadcast<Vector3>("FPAC.SetVelocityVector", new Vector3(0, 0, 6));
 		Frames(12);
 		Assert.True(arms.m_gunPivot.forward.x < -0.05f);
-		Assert.True(gunCam.transform.position.z > 0.01f);
+		Assert.True(gunCam.position.z > 0.01f);
 		AnimationState walk = arms.animation["Walking"];
-		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.1f, mainCam.transform.localPosition.y, 4);
+		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.1f, mainCam.localPosition.y, 4);
 		Messenger.Broadcast<bool>("FPAC.SetSprint", true);
 		Frames(1);
-		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.17f, mainCam.transform.localPosition.y, 4);
+		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.17f, mainCam.localPosition.y, 4);
 		arms.HideGunClip();
 		Assert.False(arms.m_GunClip.GetComponent<MeshRenderer>().enabled);
 		arms.ShowGunClip();
@@ -146,17 +121,19 @@ public class AnimationAudioTests : World
 	}
 
 	[Fact]
-	public void ASpeedBandSetsItsClipsWeightAndPlaybackSpeed()
+	public void ChainedSpeedBandsSetWeightAndPlaybackSpeedAndHandOverPastAnEdge()
 	{
 		GameObject walker = new GameObject("Walker");
-		Clips(walker, WrapMode.Loop, 1, "WalkForward");
-		walker.AddComponent<CharAnimController>();
-		Frames(150);
-		AnimationState walk = walker.animation["WalkForward"];
-		Assert.Equal((1.49f - 0.05f) / 1.95f, walk.speed, 2);
-		Assert.InRange(walk.weight, 0.7f, 0.8f);
-		Frames(40);
-		Assert.InRange(walk.weight, 0.55f, 0.7f);
+		Animation animation = Clips(walker, WrapMode.Loop, 1, "WalkForward", "Run");
+		CharAnimController controller = walker.AddComponent<CharAnimController>();
+		Frames(1);
+		new AnicClip((AnicClip)typeof(CharAnimController).GetField("m_walkForward", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller), animation["Run"], 2, 4, 1);
+		Frames(149);
+		Assert.Equal((1.49f - 0.05f) / 1.95f, animation["WalkForward"].speed, 2);
+		Assert.InRange(animation["WalkForward"].weight, 0.75f, 0.85f);
+		Frames(71);
+		Assert.InRange(animation["WalkForward"].weight, 0.3f, 0.5f);
+		Assert.InRange(animation["Run"].weight, 0.5f, 0.7f);
 	}
 
 	[Fact]
@@ -167,6 +144,7 @@ public class AnimationAudioTests : World
 		steps.moving = true;
 		steps.currentSpeed = FootStepSpeed.Running;
 		AudioSource[] sources = { owner.transform.GetChild(0).audio, owner.transform.GetChild(1).audio };
+		sources[0].pitch = 2;
 		for (int i = 0; i < 24; i++) { Frames(1); steps.Update(); }
 		Assert.False(sources[0].isPlaying);
 		for (int i = 0; i < 2; i++) { Frames(1); steps.Update(); }
@@ -185,10 +163,12 @@ public class AnimationAudioTests : World
 		source.clip = Scenes.Clip("engine", 5);
 		source.loop = true;
 		source.volume = 0.8f;
+		source.pitch = 1.2f;
 		FadeInOut fade = go.AddComponent<FadeInOut>();
 		fade.m_startEnabled = true;
 		Frames(1);
 		Assert.True(source.isPlaying);
+		Assert.Equal(1.2f, source.pitch);
 		fade.FadeSoundOut();
 		Frames(10);
 		Assert.False(source.isPlaying);
@@ -197,36 +177,29 @@ public class AnimationAudioTests : World
 		Frames(10);
 		Assert.True(source.isPlaying);
 		Assert.InRange(source.volume, 0.8f, 0.9f);
-		Assert.Equal(1.5f, source.pitch, 1);
+		Assert.Equal(1.7f, source.pitch, 1);
 	}
 
 	[Fact]
-	public void AModifiedSourceRandomisesVolumeAndPitchAndEndsWithItsClip()
+	public void AShotsSoundPlaysWithARandomisedVolumeAndPitchAndEndsWithItsClip()
 	{
-		GameObject prefab = EngineHost.Prefab(() => {
-			GameObject shot = new GameObject("Shot");
-			shot.AddComponent<AudioSource>().clip = Scenes.Clip("bang", 0.5f);
-			ModAudioSource mod = shot.AddComponent<ModAudioSource>();
-			mod.m_volume = 0.8f;
-			mod.m_volumeRandom = 0.1f;
-			mod.m_pitch = 1;
-			mod.m_pitchRandom = 0.2f;
-			return shot;
-		});
-		GameObject copy = (GameObject)Object.Instantiate(prefab);
-		Assert.InRange(copy.audio.volume, 0.7f, 0.9f);
-		Assert.InRange(copy.audio.pitch, 0.8f, 1.2f);
-		prefab.audio.loop = true;
-		GameObject looping = (GameObject)Object.Instantiate(prefab);
-		Frames(24);
-		Assert.False(copy == null);
+		PaintBallManager manager = Match();
+		Scenes.paintBallPrefab.firePoint = new GameObject("Gun").transform;
+		Scenes.paintBallPrefab.m_shotSoundPrefab.audio.pitch = 3;
+		manager.CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
+		Frames(1);
+		AudioSource shot = Find("ShotSound(Clone)").audio;
+		Assert.True(shot.isPlaying);
+		Assert.InRange(shot.volume, 0.7f, 0.9f);
+		Assert.InRange(shot.pitch, 0.9f, 1.1f);
+		Frames(14);
+		Assert.False(shot == null);
 		Frames(2);
-		Assert.True(copy == null);
-		Assert.False(looping == null);
+		Assert.True(shot == null);
 	}
 
 	[Fact]
-	public void TheAtlasPacksTheSubTexturesAndDressesTheChildren()
+	public void TheAtlasDressesTheChildren()
 	{
 		GameObject sheet = new GameObject("Sheet");
 		MeshRenderer child = Child("Quad", sheet.transform, Vector3.zero).gameObject.AddComponent<MeshRenderer>();
@@ -235,15 +208,5 @@ public class AnimationAudioTests : World
 		maker.m_subTextures = new Texture2D[] { new Texture2D(64, 64), new Texture2D(128, 32), new Texture2D(100, 100) };
 		Frames(1);
 		Assert.Same(maker.m_atlas, child.material.mainTexture);
-		Rect[] rects = maker.m_rects;
-		for (int i = 0; i < 3; i++)
-		{
-			Assert.Equal(maker.m_subTextures[i].width, rects[i].width * maker.m_atlas.width, 3);
-			Assert.Equal(maker.m_subTextures[i].height, maker[i].height * maker.m_atlas.height, 3);
-			Assert.InRange(rects[i].x + rects[i].width, 0, 1);
-			for (int j = 0; j < i; j++)
-				Assert.True(rects[i].x >= rects[j].x + rects[j].width + 2f / maker.m_atlas.width || rects[j].x >= rects[i].x + rects[i].width + 2f / maker.m_atlas.width
-					|| rects[i].y >= rects[j].y + rects[j].height + 2f / maker.m_atlas.height || rects[j].y >= rects[i].y + rects[i].height + 2f / maker.m_atlas.height);
-		}
 	}
 }

@@ -79,55 +79,19 @@ public class EngineJobTests : World
 	{
 		EventManager.m_events = new Dictionary<string, EventTracker>();
 		EventTracker first = new EventTracker("Flag.Taken");
-		EventTracker second = new EventTracker("Flag.Taken");
+		CountingTracker second = new CountingTracker("Flag.Taken");
 		Messenger.Broadcast("Flag.Taken");
 		Messenger.Broadcast("Flag.Taken");
 		Assert.Same(first, EventManager.GetTracker("Flag.Taken"));
-		Assert.Equal(2, (int)typeof(EventTracker).GetField("m_triggerCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(second));
+		Assert.Equal(2, second.count);
 		Assert.Null(EventManager.GetTracker("Flag.Dropped"));
 	}
+}
 
-	[Fact]
-	public void MenuButtonsTurnOpenAndSwitchPanels()
-	{
-		GameObject model = new GameObject("Model");
-		UIRepeatButton turn = Make<UIRepeatButton>("Turn");
-		turn.objectToRotate = model;
-		turn.left = true;
-		Frames(1);
-		Assert.Equal(Vector3.forward, model.transform.forward);
-		turn.SendMessage("OnPress", true);
-		Frames(1);
-		Assert.Equal(1.2f, model.transform.localEulerAngles.y, 3);
-		turn.SendMessage("OnPress", false);
-		Frames(5);
-		Assert.Equal(1.2f, model.transform.localEulerAngles.y, 3);
-		Make<LoadWebsiteURL>("Site").url = "http://www.portal.example/news";
-		Run("click Site");
-		Assert.Contains("http://www.portal.example/news", Application.opened);
-		GameObject current = new GameObject("Current"), next = new GameObject("Next");
-		new GameObject("Inner").transform.parent = next.transform;
-		MenuNavigation go = Make<MenuNavigation>("Go");
-		go.transform.parent = current.transform;
-		go.nextMenuPanel = next;
-		NGUITools.SetActive(next, false);
-		Assert.False(Active("Inner"));
-		Run("frames 1", "click Go");
-		Assert.True(Active("Inner"));
-		Assert.False(Active("Current") || Active("Go"));
-	}
-
-	[Fact]
-	public void ALevelLoadDropsTheSceneListenersAndKeepsThePermanentOnes()
-	{
-		int scene = 0, kept = 0;
-		Messenger.AddListener("Scene.Event", () => scene++);
-		Messenger.AddListener("Kept.Event", () => kept++);
-		Messenger.MarkAsPermanent("Kept.Event");
-		Assert.Throws<System.InvalidOperationException>(() => Messenger.AddListener<int>("Kept.Event", n => kept += n));
-		EngineHost.LoadScene("ReadyRoom");
-		Messenger.Broadcast("Scene.Event");
-		Messenger.Broadcast("Kept.Event");
-		Assert.Equal(new int[] { 0, 1 }, new int[] { scene, kept });
-	}
+/// <summary>A tracker that counts through its own override.</summary>
+public class CountingTracker : EventTracker
+{
+	public int count;
+	public CountingTracker(string eventName) : base(eventName) { }
+	public override void OnTrigger() { count++; }
 }

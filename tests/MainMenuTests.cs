@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,24 +8,14 @@ public class MainMenuTests : World
 	static void Login(string name, string password) { Run("type UsernameLabel " + name, "type PasswordLabel " + password, "click \"Login Button\"", "wait", "wait"); }
 
 	[Fact]
-	public void AnOutdatedVersionShowsTheDownloadPanel()
+	public void AnUnreachablePortalShowsTheDownloadPanel()
 	{
-		Scenes.Register();
-		EngineHost.LoadScene("MainMenu");
-		FPSCoordinator.instance.m_currentNetVersion = "1.9";
-		Run("frames 1", "wait");
+		Environment.SetEnvironmentVariable("PORTAL_URL", "http://127.0.0.1:1");
+		Menu();
 		Assert.True(Active("VersionFailedPanel"));
 		Assert.False(Active("LoginMenuPanel"));
 		Run("click \"Download Button\"");
 		Assert.Contains("http://www.portal.example/download", Application.opened);
-	}
-
-	[Fact]
-	public void AnUnreachablePortalShowsTheDownloadPanel()
-	{
-		Environment.SetEnvironmentVariable("PORTAL_URL", null);
-		Menu();
-		Assert.True(Active("VersionFailedPanel"));
 	}
 
 	[Fact]
@@ -64,8 +53,8 @@ public class MainMenuTests : World
 	public void RegisterAndForgotPasswordOpenTheirPages()
 	{
 		Menu();
-		Run("click \"Register Button\"", "click \"Forgot Password Button\"");
-		Assert.Equal(new string[] { "window.open('/my-account/register','Register')", "window.open('/my-account?view=reset','Forgot Password')" }, Application.opened.ToArray());
+		Run("click \"Register Button\"", "click \"Forgot Password Button\"", "click \"Website Button\"");
+		Assert.Equal(new string[] { "window.open('/my-account/register','Register')", "window.open('/my-account?view=reset','Forgot Password')", "http://www.portal.example" }, Application.opened.ToArray());
 	}
 
 	[Fact]
@@ -101,10 +90,7 @@ public class MainMenuTests : World
 		Assert.True(Active("Sport Mode Label"));
 		Run("click \"Sport Mode Button\"", "frames 30");
 		Assert.Equal(UITweener.Method.EaseOut, Find("SportModeWarning").GetComponent<TweenColor>().method);
-		MainMenuManager menu = Find("MainMenuManager").GetComponent<MainMenuManager>();
-		FieldInfo server = typeof(MainMenuManager).GetField("selectedServer", BindingFlags.NonPublic | BindingFlags.Instance);
-		server.SetValue(menu, Enum.Parse(server.FieldType, "Asia"));
-		Run("click \"Battle Mode Button\"");
+		Run("click \"Asia Button\"", "click \"Battle Mode Button\"");
 		Assert.False(Active("MainMenuPanel"));
 		TweenColor warning = Find("SelectServerWarning").GetComponent<TweenColor>();
 		Assert.True(warning.enabled);
@@ -125,6 +111,11 @@ public class MainMenuTests : World
 		Run("click \"Character Button\"");
 		Assert.True(Active("CharacterCustomPanel"));
 		Assert.False(Active("RoomPanel"));
+		Transform model = Find("Character Model").transform;
+		float before = model.localEulerAngles.y;
+		Run("press \"Turn Left Button\" on", "frames 48", "press \"Turn Left Button\" off");
+		// 60 degrees a second held for 50 frames, beside the model's own spin of 10 a second
+		Assert.Equal(60 + 10.4f, model.localEulerAngles.y - before, 1);
 		Run("click \"Options Button\"");
 		Assert.True(Active("OptionsMenuPanel"));
 		Assert.False(Active("CharacterCustomPanel"));

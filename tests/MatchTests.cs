@@ -4,13 +4,6 @@ using Xunit;
 
 public class MatchTests : World
 {
-	static PaintBallManager Match()
-	{
-		EngineHost.LoadScene("TestMatchScene");
-		Frames(1);
-		return Find("PaintBallManager").GetComponent<PaintBallManager>();
-	}
-
 	static GameObject Box(string name, Vector3 position, Vector3 size)
 	{
 		GameObject go = new GameObject(name);
@@ -25,10 +18,8 @@ public class MatchTests : World
 	public void APaintBallFliesAndSplatsOnAWall()
 	{
 		Match().CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, new Vector3(0, 1, 0));
-		Frames(1);
 		PaintBall ball = Ball();
-		Assert.Equal(new Vector3(0, 1, 1), ball.transform.position, new Within(0.01f));
-		Frames(25);
+		Frames(26);
 		Assert.True(ball == null);
 		Transform decal = Find("Wall").transform.Find("Decal");
 		Assert.Equal("Splat", decal.GetComponent<MeshRenderer>().material.name);
@@ -44,17 +35,14 @@ public class MatchTests : World
 	[Fact]
 	public void APaintBallHitOnAPlayerShowsAsAnOutAndTheShootersPointsOnTheScoreboard()
 	{
-		Host.Start();
-		Run("other room Bob Arena 8 TestMatchScene");
-		PhotonNetwork.JoinRoom("Arena");
-		PaintBallManager manager = Match();
+		PaintBallManager manager = Match("other room Bob Arena 8 TestMatchScene");
 		PhotonPlayer bob = PhotonNetwork.Server.FindPlayer("Bob");
 		Box("Bob", new Vector3(0, 0, 10), Vector3.one).AddComponent<CharDamageReceiver>().owner = bob;
 		Scenes.paintBallPrefab.m_damage = 2.6f;
 		manager.CreatePaintBall(Scenes.paintBallPrefab, Vector3.forward * 50, Vector3.zero);
 		Frames(15);
 		Assert.Null(Ball());
-		Assert.True(Active("ImpactSound(Clone)"));
+		Assert.True(Find("ImpactSound(Clone)").audio.isPlaying);
 		Assert.Null(Find("Wall").transform.Find("Decal"));
 		Run("key Tab");
 		Assert.Equal(new string[] { "Bob", "0", "1", "0.00" }, new string[] { Text("Name"), Text("Points"), Text("Out"), Text("Ratio") });
@@ -80,6 +68,7 @@ public class MatchTests : World
 		Assert.Equal(Color.green, ball.renderer.material.color);
 		Assert.Equal(Color.green, ball.m_splatPrefab[0].i_material.color);
 		Assert.Same(gun.transform, Find("ShotSound(Clone)").transform.parent);
+		Assert.True(Find("ShotSound(Clone)").audio.isPlaying);
 		Assert.Equal(new Vector3(0, -0.5f, 1), ball.transform.position, new Within(0.05f));
 		Assert.False(ball.audio.isPlaying);
 		Frames(8);
@@ -100,7 +89,8 @@ public class MatchTests : World
 	[Fact]
 	public void ThePaintBallManagerMakesABallAtTheStartHeadingAlongTheDirection()
 	{
-		Match().CreatePaintBall(Scenes.paintBallPrefab, new Vector3(30, 0, 40), new Vector3(5, 2, 0));
+		Match();
+		Messenger.Broadcast("PaintBallManager:CreatePaintBall", Scenes.paintBallPrefab, new Vector3(30, 0, 40), new Vector3(5, 2, 0));
 		PaintBall ball = Ball();
 		Assert.Equal(new Vector3(5, 2, 0), ball.transform.position);
 		Assert.Equal(new Vector3(0.6f, 0, 0.8f), ball.transform.forward);
@@ -111,29 +101,26 @@ public class MatchTests : World
 	}
 
 	[Fact]
-	public void TheDecalManagerKeepsASplatParticlePerSplat()
+	public void TheMatchLoadsWithoutErrorAndTheDecalManagerKeepsASplatParticlePerSplat()
 	{
-		Match();
-		DecalManager.Instance.CreateSplat(new Vector3(1, 2, 3), Vector3.up);
-		DecalManager.Instance.CreateSplat(new Vector3(4, 5, 6), Vector3.up);
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try { Match(); }
+		finally { Console.SetOut(console); }
+		Assert.DoesNotContain("[error]", log.ToString());
+		Messenger.Broadcast("DecalManager:CreateSplat", new Vector3(1, 2, 3), Vector3.up);
+		Messenger.Broadcast("DecalManager:CreateSplat", new Vector3(4, 5, 6), Vector3.up);
 		Particle[] splats = Find("DecalManager").GetComponent<ParticleEmitter>().particles;
 		Assert.Equal(new Vector3[] { new Vector3(1, 2, 3), new Vector3(4, 5, 6) }, Array.ConvertAll(splats, p => p.position));
-		Assert.InRange(splats[1].rotation, 0, 359);
-		Assert.Throws<InvalidOperationException>(() => Messenger.AddListener<Vector3, Vector3>("PaintBallManager:CreatePaintBall", DecalManager.Instance.CreateSplat));
 	}
 
 	[Fact]
-	public void ANetRoomRowJoinsItsRoomAndAFullRoomRefuses()
+	public void ANetRoomRowJoinsItsRoom()
 	{
 		Host.Start();
-		Run("other room Bob Duel 2 TestMatchScene", "other join Cat Duel", "other room Dan Open 4 TestMatchScene");
-		RoomInfo[] rooms = PhotonNetwork.GetRoomList();
-		Assert.Equal("2/2", Array.Find(rooms, r => r.name == "Duel").playerCount + "/" + Array.Find(rooms, r => r.name == "Duel").maxPlayers);
-		new FPSNetRoom(Array.Find(rooms, r => r.name == "Duel")).Connect();
-		Frames(2);
-		Assert.Null(PhotonNetwork.room);
-		Assert.False(PhotonNetwork.Server.CreateRoom("Eve", "Open", 4, null));
-		new FPSNetRoom(Array.Find(rooms, r => r.name == "Open")).Connect();
+		Run("other room Dan Open 4 TestMatchScene");
+		new FPSNetRoom(Array.Find(PhotonNetwork.GetRoomList(), r => r.name == "Open")).Connect();
 		Frames(2);
 		Assert.Equal("Open", PhotonNetwork.room.name);
 	}

@@ -5,7 +5,6 @@ using Xunit;
 public class RoomTests : World
 {
 	static void Battle() { Host.Start(); Run("wait", "click \"Try Demo Button\"", "click \"Battle Mode Button\""); }
-	static void NameEntry(string name) { Host.Start(); Run("type \"Name Input\" " + name, "click \"Connect Button\""); }
 	static List<string> Captions(string kind) { return GUI.lastFrame.FindAll(c => c.kind == kind).ConvertAll(c => c.caption); }
 	static GUIControl Control(string caption) { return GUI.lastFrame.Find(c => c.caption == caption); }
 
@@ -102,7 +101,9 @@ public class RoomTests : World
 		Run("gui \"Create room!\"", "frames 2");
 		Assert.Equal("Mine", PhotonNetwork.room.name);
 		Assert.Equal(8, PhotonNetwork.room.maxPlayers);
-		Assert.Equal("ReadyRoom", Application.loadedLevelName);
+		Assert.Equal("scene industrial_final", Text("Level"));
+		Run("click \"Ready Button\"", "frames 100");
+		Assert.Equal("scene industrial_final", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -128,9 +129,10 @@ public class RoomTests : World
 	public void TheReadyRoomShowsEachPlayerAndStartsTheMatchWhenAllAreReady()
 	{
 		Battle();
-		Run("pick Maplist Warehouse", "click \"Start Room Button\"", "frames 3", "other join Bob", "frames 2");
-		Assert.Equal(new string[] { PhotonNetwork.playerName, "Bob" }, new string[] { Text("PlayerName#2"), Text("PlayerName#3") });
-		Assert.Equal(new string[] { "Waiting", "Waiting", "Lvl 1" }, new string[] { Text("ReadyLabel#2"), Text("ReadyLabel#3"), Text("Player Level#2") });
+		Run("pick Maplist Warehouse", "click \"Start Room Button\"", "frames 3");
+		Assert.Equal(new string[] { PhotonNetwork.playerName, "Waiting", "Lvl 1" }, new string[] { Text("PlayerName#2"), Text("ReadyLabel#2"), Text("Player Level#2") });
+		Run("other join Bob", "frames 2");
+		Assert.Equal(new string[] { "Bob", "Waiting" }, new string[] { Text("PlayerName#3"), Text("ReadyLabel#3") });
 		Run("click \"Ready Button\"", "frames 100");
 		Assert.Equal("Ready!", Text("ReadyLabel#2"));
 		Assert.Equal("ReadyRoom", Application.loadedLevelName);

@@ -39,4 +39,14 @@ public abstract class World : IDisposable
 	protected static bool Active(string name) { return GameObject.Find(name) != null; }
 	protected static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 	protected static void Frames(int count) { EngineHost.RunFrames(count); }
+	protected static void NameEntry(string name) { Host.Start(); Run("type \"Name Input\" " + name, "click \"Connect Button\""); }
+
+	/// <summary>Into the match scene the start's way: name entry, the lines given, then quick match.</summary>
+	protected static PaintBallManager Match(params string[] before)
+	{
+		NameEntry("Ann");
+		Run(before);
+		Run("gui \"Quick Match\"", "frames 2");
+		return Find("PaintBallManager").GetComponent<PaintBallManager>();
+	}
 }

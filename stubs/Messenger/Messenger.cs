@@ -49,6 +49,18 @@ public static class Messenger
 		if (d != null) ((Action<T>)d)(arg);
 	}
 
+	public static void Broadcast<T, U>(string eventType, T arg1, U arg2)
+	{
+		Delegate d = Get(eventType);
+		if (d != null) ((Action<T, U>)d)(arg1, arg2);
+	}
+
+	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3)
+	{
+		Delegate d = Get(eventType);
+		if (d != null) ((Action<T, U, V>)d)(arg1, arg2, arg3);
+	}
+
 	public static void MarkAsPermanent(string eventType) { s_permanent.Add(eventType); }
 
 	/// <summary>Every event not marked permanent loses its listeners.</summary>

@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		internal float m_targetWeight;
 		internal float m_fadeSpeed;
-		internal List<Transform> m_mixing = new List<Transform>();
 
 		public string name;
 		public float length;
@@ -28,7 +27,7 @@ namespace UnityEngine
 		public int layer;
 
 		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
-		public void AddMixingTransform(Transform mix) { m_mixing.Add(mix); }
+		public void AddMixingTransform(Transform mix) { }
 
 		/// <summary>A fade already heading for the same target keeps its pace.</summary>
 		internal void FadeTo(float target, float fadeLength)
@@ -132,7 +131,7 @@ namespace UnityEngine
 				s.time += dt * s.speed;
 				if (s.length > 0 && s.time >= s.length)
 				{
-					if (s.wrapMode == WrapMode.Once) { Halt(s); continue; }
+					if (s.wrapMode == WrapMode.Once || s.wrapMode == WrapMode.Default) { Halt(s); continue; }
 					if (s.wrapMode == WrapMode.ClampForever) s.time = s.length;
 				}
 				if (s.weight != s.m_targetWeight)
@@ -176,7 +175,9 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
+		public bool playOnAwake = true;
 
+		void Awake() { if (playOnAwake && clip != null) Play(); }
 		public void Play() { m_playing = true; m_startTime = Time.time; }
 		public void Stop() { m_playing = false; }
 
@@ -416,9 +417,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
-		public int[] triangles = new int[0];
 	}
 
 	public class MeshFilter : Component
@@ -430,8 +428,6 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public float rotation;
-		public float size;
-		public Color color;
 	}
 
 	public class ParticleEmitter : Component
