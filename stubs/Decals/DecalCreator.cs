@@ -5,16 +5,15 @@ using UnityEngine;
 public class DecalType
 {
 	public Material i_material;
-	public float i_size = 0.5f;
 }
 
 public static class DecalCreator
 {
-	/// <summary>A quad at the point facing against the direction, in the target's space.</summary>
+	/// <summary>A quad half a unit wide at the point, facing against the direction, in the target's space.</summary>
 	public static Mesh CreateDecalMesh(DecalType type, Vector3 point, Vector3 direction, GameObject target)
 	{
 		Quaternion facing = Quaternion.LookRotation(direction, Mathf.Abs(direction.normalized.y) > 0.99f ? Vector3.forward : Vector3.up);
-		Vector3 right = facing * Vector3.right * (type.i_size * 0.5f), up = facing * Vector3.up * (type.i_size * 0.5f);
+		Vector3 right = facing * Vector3.right * 0.25f, up = facing * Vector3.up * 0.25f;
 		Vector3 back = -direction.normalized;
 		Mesh mesh = new Mesh();
 		mesh.name = "Decal";

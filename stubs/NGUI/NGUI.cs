@@ -31,17 +31,15 @@ public class UIPopupList : MonoBehaviour
 	public string selection;
 }
 
-/// <summary>Lays out its children in name order, one cell apart downwards.</summary>
+/// <summary>Lays out its children in name order, one 50-unit cell apart downwards.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public float cellHeight = 50;
-
 	public void Reposition()
 	{
 		List<Transform> children = new List<Transform>();
 		for (int i = 0; i < transform.childCount; i++) children.Add(transform.GetChild(i));
 		children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		for (int i = 0; i < children.Count; i++) children[i].localPosition = new Vector3(0, -i * cellHeight, children[i].localPosition.z);
+		for (int i = 0; i < children.Count; i++) children[i].localPosition = new Vector3(0, -i * 50, children[i].localPosition.z);
 	}
 }
 

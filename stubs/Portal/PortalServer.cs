@@ -37,7 +37,6 @@ public class PortalServer
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
 
-
 	void Serve()
 	{
 		while (m_listener.IsListening)

@@ -217,7 +217,6 @@ namespace UnityEngine
 	/// <summary>A box in the object's own space.</summary>
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
 		internal void WorldBounds(out Vector3 min, out Vector3 max)
@@ -226,7 +225,7 @@ namespace UnityEngine
 			max = -min;
 			for (int i = 0; i < 8; i++)
 			{
-				Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+				Vector3 corner = Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
 				Vector3 w = transform.TransformPoint(corner);
 				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
 				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
@@ -270,8 +269,8 @@ namespace UnityEngine
 			foreach (BoxCollider box in Live())
 			{
 				if (box.isTrigger || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
-				Vector3 p0 = box.transform.InverseTransformPoint(ray.origin) - box.center;
-				Vector3 p1 = box.transform.InverseTransformPoint(end) - box.center;
+				Vector3 p0 = box.transform.InverseTransformPoint(ray.origin);
+				Vector3 p1 = box.transform.InverseTransformPoint(end);
 				float tEnter = 0, tExit = 1;
 				int axis = -1;
 				bool miss = false;
@@ -382,9 +381,8 @@ namespace UnityEngine
 			m_textures = new Dictionary<string, Texture>(source.m_textures);
 		}
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { Texture t; m_textures.TryGetValue("_MainTex", out t); return t; } set { SetTexture("_MainTex", value); } }
 		public void SetTexture(string propertyName, Texture texture) { m_textures[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) { Texture t; m_textures.TryGetValue(propertyName, out t); return t; }
 	}
 
 	public class Renderer : Component

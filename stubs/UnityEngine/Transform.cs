@@ -39,7 +39,7 @@ namespace UnityEngine
 		public int GetChildCount() { return m_children.Count; }
 		public Transform GetChild(int index) { return m_children[index]; }
 
-		/// <summary>A direct child by name, or a path of names separated by '/'.</summary>
+		/// <summary>A direct child by name.</summary>
 		public Transform Find(string name)
 		{
 			foreach (Transform c in m_children) if (c.name == name) return c;
