@@ -104,8 +104,8 @@ public class AnicClip
 			m_state.enabled = true;
 			float lessSpeed = currentSpeed - m_minSpeed;
 			// For example, speed 1.0 in the band 0.05 to 2 gives 0.95 / 1.95 ≈ 0.49. Below the
-			// minimum this goes negative.
-			float rangePoint = lessSpeed / m_range;
+			// minimum it stays at 0, so the clip never plays backwards.
+			float rangePoint = Mathf.Max(0, lessSpeed / m_range);
 			bool isInBlend = ManageBlend(m_minSpeed, m_maxSpeed, currentSpeed);
 			// First test the lower edge of the band, then the upper edge with the bounds swapped.
 			if(!isInBlend)

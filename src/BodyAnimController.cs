@@ -178,9 +178,9 @@ public class BodyAnimController : MonoBehaviour
 		relativeVelocity = m_rootTransform.InverseTransformDirection(relativeVelocity);
 		
 		
-		// This runs only on the frame prone begins, so the direction blends are set from that
-		// single frame's movement. The threshold is 0.01 units per frame.
-		if(m_prevProne != m_netPlayer.prone && m_netPlayer.prone == true) // FOR PRONE MOVING animations. this slightly goes against the idea of one controller per animation
+		// This runs on every prone frame, so the direction blends follow each frame's movement.
+		// The threshold is 0.01 units per frame.
+		if(m_netPlayer.prone == true) // FOR PRONE MOVING animations. this slightly goes against the idea of one controller per animation
 		{
 			if(relativeVelocity.z > 0.01f && m_proneForward == false)
 			{
@@ -228,6 +228,6 @@ public class BodyAnimController : MonoBehaviour
 		m_prevCrouch = m_netPlayer.crouching;
 		m_prevProne = m_netPlayer.prone;
 		m_prevStanding = standing;
-		m_lastPosition = transform.position;
+		m_lastPosition = m_rootTransform.position;
 	}
 }

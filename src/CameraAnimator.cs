@@ -6,6 +6,7 @@ public class CameraAnimator
 {
 	public Transform m_camera;
 	private Vector3 m_camBindPose = Vector3.zero;
+	private Quaternion m_camBindRotation = Quaternion.identity;
 	
 	public string m_walkAnimation;
 	public string m_runAnimation;
@@ -23,6 +24,7 @@ public class CameraAnimator
 	{
 		m_animation = tForm.gameObject.GetComponent<Animation>();
 		m_camBindPose = m_camera.localPosition;
+		m_camBindRotation = m_camera.localRotation;
 	}
 	
 	public void Update()
@@ -34,8 +36,8 @@ public class CameraAnimator
 		float cycle = m_animation[m_walkAnimation].normalizedTime;//cycle of 0->1
 		
 		Quaternion twist = Quaternion.AngleAxis(Mathf.Sin(cycle * Mathf.PI * 2) * speedMod * m_twistMagnitude, Vector3.forward);
-		// Multiplies onto the current rotation, so the twist accumulates across frames.
-		m_camera.localRotation *= twist;
+		// Applied to the rotation captured at Initialize, so the twist does not accumulate across frames.
+		m_camera.localRotation = m_camBindRotation * twist;
 		
 		// The absolute sine gives two bounces per walk cycle. Sprint scales it by 1.7.
 		float bounceAmnt = Mathf.Abs(Mathf.Sin(cycle * Mathf.PI * 2)) * m_bounceMagnitude * speedMod;

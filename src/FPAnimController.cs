@@ -245,6 +245,18 @@ public class FPAnimController : MonoBehaviour
 	{
 		Destroy(gameObject);
 	}
+	// The events are permanent, so their listeners outlive a level load; they go with this object.
+	void OnDestroy()
+	{
+		Messenger.RemoveListener<Vector3>("FPAC.SetVelocityVector",SetVelocityVector);
+		Messenger.RemoveListener<bool>("FPAC.SetSprint",SetSprint);
+		Messenger.RemoveListener<float>("FPAC.StartReload",StartReloading);
+		Messenger.RemoveListener<float>("FPAC.StartFire",StartFire);
+		Messenger.RemoveListener<float>("FPAC.SetVelocityCaps",SetVelocityCaps);
+		Messenger.RemoveListener<Vector3>("FPAC.SetTurnRate",SetTurnRate);
+		Messenger.RemoveListener("FPAC.KillObject",KillObject);
+		Messenger.RemoveListener<bool>("FPAC.SetSighted",SetSighted);
+	}
 	//AIM DOWN SIGHT
 	
 	public Transform m_homePosition;

@@ -26,7 +26,7 @@ public class FPSNetRoom
 	{
 		bool ret = false;
 
-		float x = 0;
+		float x = rect.x;
 		// Columns take 40%, 10% and 50% of the row, so a 500-wide row gives 200, 50 and 250.
 		Rect r = new Rect( rect.x, rect.y, rect.width * 0.4f, rect.height );
 		if( asLabel == false )
@@ -78,7 +78,7 @@ public class FPSNetRoom
 	{
 		bool ret = false;
 
-		float x = 0;
+		float x = rect.x;
 		Rect r = new Rect( rect.x, rect.y, rect.width * 0.4f, rect.height );
 		if( asLabel == false )
 		{

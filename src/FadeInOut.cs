@@ -72,10 +72,10 @@ public class FadeInOut : MonoBehaviour {
             // Lerp volume
             if (m_soundEnabled && audio.volume < m_baseVolume)
             {
-                // Linear ramp: at speed 5, going from 0 to 1 takes 0.2 s. The last step can pass
-                // m_baseVolume, since the clamp only caps at 1.
+                // Linear ramp: at speed 5, going from 0 to 1 takes 0.2 s. The clamp stops the last
+                // step at m_baseVolume.
                 m_audio.volume += m_fadeSpeed * Time.deltaTime;
-                m_audio.volume = Mathf.Clamp(m_audio.volume, 0, 1);
+                m_audio.volume = Mathf.Clamp(m_audio.volume, 0, m_baseVolume);
             }
 
             if (m_soundEnabled == false && audio.volume > 0)
@@ -94,9 +94,9 @@ public class FadeInOut : MonoBehaviour {
             // Lerp pitch
             if (Mathf.Abs(m_targetPitch - m_curPitch) > 0.01f)
             {
-                // Constant rate toward the target; the 0.01 dead band stops it from swinging back
-                // and forth around it.
-                m_curPitch += Mathf.Sign(m_targetPitch - m_curPitch) * m_fadeSpeed * Time.deltaTime;
+                // Constant rate toward the target; the last step is clamped so it stops on the
+                // target instead of swinging back and forth around it.
+                m_curPitch += Mathf.Clamp(m_targetPitch - m_curPitch, -m_fadeSpeed * Time.deltaTime, m_fadeSpeed * Time.deltaTime);
                 m_audio.pitch = m_curPitch;
             }
         }

@@ -204,14 +204,14 @@ public class LobbyScreen : MonoBehaviour {
 				// header at 0.
 				roomListHeaderRect.y += 25f;
 			
-				if(m_selectedRoom == i) {
+				if(m_rooms[i].name == m_selectedRoomName) {
 					GUI.color = Color.green;
 				}
 					
 				if(m_rooms[i].ToGUI(roomListHeaderRect, false)) {
 				
-					// The name is what gets joined. m_rooms is rebuilt every FixedUpdate, so the
-					// index can later point at a different room.
+					// The name is what gets joined and highlighted, since m_rooms is rebuilt every
+					// FixedUpdate and the index can later point at a different room.
 					m_selectedRoom = i;
 					m_selectedRoomName = m_rooms[i].name;
 				}

@@ -367,7 +367,7 @@ public class MainMenuManager : MonoBehaviour
         WWWForm form = new WWWForm();            
         form.AddField("name", usernameLabel.text);
         form.AddField("password", passwordLabel.text);
-        string url = "http://portal.example/webplayer/Login.php";
+        string url = "https://portal.example/webplayer/Login.php";
         WWW w = new WWW(url, form);
         yield return w;
         if (w.error != null)
@@ -424,13 +424,13 @@ public class MainMenuManager : MonoBehaviour
         NGUITools.PlaySound(loginFailClip);
         if (user)
         {
-            usernameWarning.GetComponent<UILabel>().text = "Username incorrect. Attempts left: " + loginAttempts.ToString();
+            usernameWarning.GetComponent<UILabel>().text = "Username incorrect. Attempts left: " + (loginAttempts - 1).ToString();
             usernameWarning.animation.Play();
             loginAttempts--;
             usernameLabel.text = string.Empty;
         } else if (!user)
         {
-            passwordWarning.GetComponent<UILabel>().text = "Password incorrect. Attempts left: " + loginAttempts.ToString();
+            passwordWarning.GetComponent<UILabel>().text = "Password incorrect. Attempts left: " + (loginAttempts - 1).ToString();
             passwordWarning.animation.Play();
             loginAttempts--;
             passwordLabel.text = string.Empty;

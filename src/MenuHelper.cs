@@ -60,9 +60,9 @@ public class MenuHelper : MonoBehaviour {
 
     public string RGBToHex(Color color)
     {
-        float r = color.r * 255;
-        float g = color.g * 255;
-        float b = color.b * 255;
+        int r = Mathf.RoundToInt(color.r * 255);
+        int g = Mathf.RoundToInt(color.g * 255);
+        int b = Mathf.RoundToInt(color.b * 255);
 
         string part1 = GetHex(Mathf.FloorToInt(r / 16));
         string part2 = GetHex(Mathf.RoundToInt(r % 16));
@@ -163,7 +163,7 @@ public class MenuHelper : MonoBehaviour {
         {
             Debug.Log("Error requesting data!"); 
         }
-        returnValue = w.text;
+        returnValue = w.error == null ? w.text : string.Empty;
 
         yield return new WaitForSeconds(1);
 

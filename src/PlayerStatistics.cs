@@ -136,14 +136,14 @@ public class PlayerStatistics : MonoBehaviour
         WWW w = new WWW(url, form);
         yield return w;
 
-        // Errors are only logged and parsing still runs. If the text is not an integer, int.Parse
-        // throws, the coroutine stops and later values keep their old ones.
+        // Errors are only logged and parsing still runs. If the text is not an integer, the value
+        // becomes 0 and the later values still load.
         if (w.error != null)
         {
             Debug.Log(w.error);
         }
 
-        pPoints = int.Parse(w.text);
+        int.TryParse(w.text, out pPoints);
 
         l_cn = "total_pc";
         form = new WWWForm();
@@ -157,7 +157,7 @@ public class PlayerStatistics : MonoBehaviour
             Debug.Log(w.error);
         }
 
-        cPoints = int.Parse(w.text);
+        int.TryParse(w.text, out cPoints);
 
         l_cn = "current_level";
         form = new WWWForm();
@@ -171,7 +171,7 @@ public class PlayerStatistics : MonoBehaviour
             Debug.Log(w.error);
         }
 
-        level = int.Parse(w.text);
+        int.TryParse(w.text, out level);
 
         l_cn = "paintball_color";
         form = new WWWForm();
@@ -197,11 +197,11 @@ public class PlayerStatistics : MonoBehaviour
     public void TimePlayed()
     {
         // Adds no time itself; the caller advances secondsPlayed. Example: 61.5 seconds becomes
-        // one more minute and 0 seconds, and the extra 1.5 is dropped.
+        // one more minute and 1.5 seconds.
         if (secondsPlayed >= 60)
         {
             minutesPlayed++;
-            secondsPlayed = 0;
+            secondsPlayed -= 60;
             
             // 60 minutes in an hour
             if (minutesPlayed >= 60)

@@ -60,6 +60,7 @@ public class AnimationAudioTests : World
 	{
 		FPAnimController arms = Arms();
 		Transform gunCam = Find("GunCam").transform, mainCam = Find("Main Camera").transform;
+		arms.m_camAnimator.m_twistMagnitude = 2;
 		Messenger.Broadcast<Vector3>("FPAC.SetTurnRate", new Vector3(15, 0, 0));
 		Messenger.Broadcast<Vector3>("FPAC.SetVelocityVector", new Vector3(0, 0, 6));
 		Frames(12);
@@ -67,6 +68,8 @@ public class AnimationAudioTests : World
 		Assert.True(gunCam.position.z > 0.01f);
 		AnimationState walk = arms.animation["Walking"];
 		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.1f, mainCam.localPosition.y, 4);
+		// The roll is this frame's twist alone, not a sum over the frames walked.
+		Assert.Equal((Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2) * 2 + 360) % 360, mainCam.localEulerAngles.z, 2);
 		Messenger.Broadcast<bool>("FPAC.SetSprint", true);
 		Frames(1);
 		Assert.Equal(Mathf.Abs(Mathf.Sin((walk.time - walk.speed * Time.deltaTime) * Mathf.PI * 2)) * 0.17f, mainCam.localPosition.y, 4);
@@ -74,9 +77,12 @@ public class AnimationAudioTests : World
 		Assert.False(arms.m_GunClip.GetComponent<MeshRenderer>().enabled);
 		arms.ShowGunClip();
 		Assert.True(arms.m_GunClip.GetComponent<MeshRenderer>().enabled);
+		AnimationState reload = arms.animation["Reload"];
 		Messenger.Broadcast("FPAC.KillObject");
 		Frames(1);
 		Assert.True(arms == null);
+		Messenger.Broadcast<float>("FPAC.StartReload", 1);
+		Assert.False(reload.enabled);
 	}
 
 	[Fact]
@@ -84,7 +90,7 @@ public class AnimationAudioTests : World
 	{
 		GameObject root = new GameObject("Player");
 		NetPlayer net = root.AddComponent<NetPlayer>();
-		Transform body = Child("Body", root.transform, Vector3.zero);
+		Transform body = Child("Body", root.transform, new Vector3(0, 0, 1));
 		Animation animation = Clips(body.gameObject, WrapMode.Loop, 1, "LocoStand", "LocoCrouch", "prone_idle", "prone_for", "prone_left", "prone_back", "prone_right", "rifle_hip_idle");
 		Clips(body.gameObject, WrapMode.Default, 0.5f, "rifle_put_away", "rifle_pull_out", "pistol_put_away", "pistol_pull_out", "rifle_hip_fire", "rifle_reload", "pistol_hip_fire", "pistol_reload");
 		body.gameObject.AddComponent<BodyAnimController>().m_mixingTransformRoot = Child("Spine", body, Vector3.zero);
@@ -101,7 +107,7 @@ public class AnimationAudioTests : World
 		Assert.Equal(new float[] { 0, 0.98f, 0.02f }, new float[] { animation["LocoCrouch"].weight, animation["LocoStand"].weight, animation["prone_idle"].weight });
 		Assert.True(animation["prone_for"].enabled && !animation["prone_back"].enabled);
 		Frames(55);
-		Assert.Equal(1, animation["prone_idle"].weight);
+		Assert.Equal(new float[] { 1, 0 }, new float[] { animation["prone_idle"].weight, animation["prone_for"].weight });
 		net.prone = false;
 		Frames(55);
 		Assert.Equal(new float[] { 1, 0 }, new float[] { animation["LocoStand"].weight, animation["prone_idle"].weight });
@@ -127,6 +133,7 @@ public class AnimationAudioTests : World
 		Animation animation = Clips(walker, WrapMode.Loop, 1, "WalkForward", "Run");
 		CharAnimController controller = walker.AddComponent<CharAnimController>();
 		Frames(1);
+		Assert.Equal(0, animation["WalkForward"].speed);
 		new AnicClip((AnicClip)typeof(CharAnimController).GetField("m_walkForward", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller), animation["Run"], 2, 4, 1);
 		Frames(149);
 		Assert.Equal((1.49f - 0.05f) / 1.95f, animation["WalkForward"].speed, 2);
@@ -178,6 +185,9 @@ public class AnimationAudioTests : World
 		Assert.True(source.isPlaying);
 		Assert.InRange(source.volume, 0.8f, 0.9f);
 		Assert.Equal(1.7f, source.pitch, 1);
+		fade.SetModifiedPitch(0.45f);
+		Frames(10);
+		Assert.Equal(1.65f, source.pitch, 3);
 	}
 
 	[Fact]

@@ -51,7 +51,7 @@ public class EngineJobTests : World
 		stats.minutesPlayed = 59;
 		stats.hoursPlayed = 23;
 		stats.TimePlayed();
-		Assert.Equal(new float[] { 0, 0 }, new float[] { stats.secondsPlayed, stats.minutesPlayed });
+		Assert.Equal(new float[] { 1.5f, 0 }, new float[] { stats.secondsPlayed, stats.minutesPlayed });
 		Assert.Equal(0, stats.hoursPlayed);
 		Assert.Equal(1, stats.daysPlayed);
 		stats.secondsPlayed = 30;

@@ -31,6 +31,11 @@ public class MainMenuTests : World
 		Assert.Equal(new Color(0, 0, 1), PlayerStatistics.instance.paintballColor);
 		Run("click \"Battle Mode Button\"");
 		Assert.Equal(new string[] { "carol", "5000", "250", "5 - Captain" }, new string[] { Text("Player Name"), Text("P-Points Stats"), Text("P-Coins Stats"), Text("Player Level") });
+		// A player whose points were never written still gets the values after them.
+		Run("click \"Log Out Button\"");
+		Login("dave", "diver");
+		Assert.Equal(new int[] { 0, 20, 2 }, new int[] { PlayerStatistics.instance.pPoints, PlayerStatistics.instance.cPoints, PlayerStatistics.instance.level });
+		Assert.Equal(new Color(1, 1, 0), PlayerStatistics.instance.paintballColor);
 	}
 
 	[Fact]
@@ -38,10 +43,10 @@ public class MainMenuTests : World
 	{
 		Menu();
 		Login("alice", "nope");
-		Assert.Equal("Password incorrect. Attempts left: 10", Text("PasswordIncorrect"));
+		Assert.Equal("Password incorrect. Attempts left: 9", Text("PasswordIncorrect"));
 		Assert.Equal(string.Empty, Text("PasswordLabel"));
 		Login("nobody", "nope");
-		Assert.Equal("Username incorrect. Attempts left: 9", Text("UsernameIncorrect"));
+		Assert.Equal("Username incorrect. Attempts left: 8", Text("UsernameIncorrect"));
 		Assert.Equal(string.Empty, Text("UsernameLabel"));
 		for (int i = 0; i < 8; i++) Login("alice", "nope");
 		Run("click \"Login Button\"");
@@ -141,6 +146,11 @@ public class MainMenuTests : World
 		Run("click \"Log Out Button\"");
 		Login("bob", "builder");
 		Assert.Equal(new Color(1, 128 / 255f, 0), PlayerStatistics.instance.paintballColor);
+		// A channel between two hex steps rounds to the nearer one.
+		Find("MainMenuManager").SendMessage("SetColour", new Color(0.3125f, 0.5f, 0));
+		Run("wait", "click \"Battle Mode Button\"", "click \"Log Out Button\"");
+		Login("bob", "builder");
+		Assert.Equal(new Color(80 / 255f, 128 / 255f, 0), PlayerStatistics.instance.paintballColor);
 	}
 
 	[Fact]

@@ -31,7 +31,10 @@ public static class Messenger
 	public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
 	public static void AddListener<T, U, V>(string eventType, Action<T, U, V> handler) { Add(eventType, handler); }
 
-	public static void RemoveListener<T>(string eventType, Action<T> handler)
+	public static void RemoveListener(string eventType, Action handler) { Remove(eventType, handler); }
+	public static void RemoveListener<T>(string eventType, Action<T> handler) { Remove(eventType, handler); }
+
+	static void Remove(string eventType, Delegate handler)
 	{
 		Delegate d = Get(eventType);
 		if (d != null) s_events[eventType] = Delegate.Remove(d, handler);
