@@ -78,9 +78,9 @@ public class AnicClip
 	public void Update()
 	{
 		if(m_animation == null){Debug.Log("No animation component on in observed transform or it's children");return;}
-		Vector3 moveMagnitude = m_observedTransform.position - m_lastPos;
+		Vector3 moveDelta = m_observedTransform.position - m_lastPos;
 		m_lastPos = m_observedTransform.position;
-		Vector3 relVel = m_observedTransform.InverseTransformDirection(moveMagnitude);
+		Vector3 relVel = m_observedTransform.InverseTransformDirection(moveDelta);
 		// Displacement since the last frame divided by deltaTime gives speed in units per second.
 		float vel = relVel.magnitude / Time.deltaTime;
 		

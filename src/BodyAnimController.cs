@@ -42,7 +42,6 @@ public class BodyAnimController : MonoBehaviour
 	void Start()
 	{
 		m_netPlayer = transform.root.GetComponentInChildren<NetPlayer>();
-		m_animation = GetComponent<Animation>();
 		m_animation = gameObject.GetComponent<Animation>();
 		m_rootTransform = transform.root;
 		PrepareUpperBodyAnimations();

@@ -127,7 +127,7 @@ public class FPAnimController : MonoBehaviour
 		m_animation["Walking"].speed = velocityLevel*1.3f;
 		
 		//SWAY
-		Vector2 vec = (Vector2)m_turnRate;
+		Vector2 vec = m_turnRate;
 		// The turn rate is normalised to the max rate, then scaled to the max sway. For example,
 		// an x rate of 15 gives 4 degrees.
 		vec.x = vec.x/m_maxWepSwayRate.x;
@@ -145,7 +145,7 @@ public class FPAnimController : MonoBehaviour
 		Quaternion sway1 = Quaternion.AngleAxis(-m_aggregateSway.x,Vector3.up);
 		Quaternion sway2 = Quaternion.AngleAxis(m_aggregateSway.y*0.7f,Vector3.right);
 		
-		m_gunPivot.localRotation = Quaternion.identity * sway2 * sway1;
+		m_gunPivot.localRotation = sway2 * sway1;
 		
 		//AIM DOWN SIGHT
 		if(m_sighted)
@@ -165,7 +165,7 @@ public class FPAnimController : MonoBehaviour
 		Vector3 sight = m_sightPosition.position;
 		Vector3 diff = sight - home;
 		
-		float timeRatio = m_sightTimer / 1f;
+		float timeRatio = m_sightTimer;
 		// The eased value is kept for Update's positioning and for scaling drift.
 		m_sightInterp = timeRatio = Maths.Hermite(0,1,timeRatio);
 		m_gunCam.position = home + diff*timeRatio;

@@ -315,7 +315,7 @@ public class LobbyScreen : MonoBehaviour {
 			roomCreationIsOk = false;
 		}
 		
-		else if(m_newRoomActualScoreLimit < 1f || m_newRoomActualScoreLimit > 500f) {
+		else if(m_newRoomActualScoreLimit < 1 || m_newRoomActualScoreLimit > 500) {
 			
 			Rect errorLabel = new Rect(scoreLimitFieldRect);
 			errorLabel.x += 5f + scoreLimitFieldRect.width;

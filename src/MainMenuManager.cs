@@ -740,7 +740,7 @@ public class MainMenuManager : MonoBehaviour
         }
         if (optionsMenuPanel.active)
         {
-            qualityLabel.text = QualitySettings.names[QualitySettings.GetQualityLevel()].ToString();
+            qualityLabel.text = QualitySettings.names[QualitySettings.GetQualityLevel()];
             antiAliasingLabel.text = QualitySettings.antiAliasing + "X";
         }
     }

@@ -54,8 +54,7 @@ public class MenuHelper : MonoBehaviour {
     private string GetHex(int n)
     {
         string hex = "0123456789ABCDEF";
-        string results = string.Empty + hex[n];
-        return results;
+        return string.Empty + hex[n];
     }
 
     public string RGBToHex(Color color)
@@ -64,14 +63,14 @@ public class MenuHelper : MonoBehaviour {
         int g = Mathf.RoundToInt(color.g * 255);
         int b = Mathf.RoundToInt(color.b * 255);
 
-        string part1 = GetHex(Mathf.FloorToInt(r / 16));
-        string part2 = GetHex(Mathf.RoundToInt(r % 16));
+        string part1 = GetHex(r / 16);
+        string part2 = GetHex(r % 16);
 
-        string part3 = GetHex(Mathf.FloorToInt(g / 16));
-        string part4 = GetHex(Mathf.RoundToInt(g % 16));
+        string part3 = GetHex(g / 16);
+        string part4 = GetHex(g % 16);
 
-        string part5 = GetHex(Mathf.FloorToInt(b / 16));
-        string part6 = GetHex(Mathf.RoundToInt(b % 16));
+        string part5 = GetHex(b / 16);
+        string part6 = GetHex(b % 16);
 
         return part1 + part2 + part3 + part4 + part5 + part6;
     }

@@ -127,11 +127,11 @@ public class PlayerStatistics : MonoBehaviour
     public IEnumerator GetUserData()
     {
         //Get perma points and normal points
-        string l_cn = "total_pp";
+        string l_columnName = "total_pp";
         // One POST per column; the response text is parsed as that column's single value.
         WWWForm form = new WWWForm();
         form.AddField("playerID", playerID);
-        form.AddField("columnName", l_cn);
+        form.AddField("columnName", l_columnName);
         string url = "http://game-server.example/webplayer/datarequest.php";
         WWW w = new WWW(url, form);
         yield return w;
@@ -145,10 +145,10 @@ public class PlayerStatistics : MonoBehaviour
 
         int.TryParse(w.text, out pPoints);
 
-        l_cn = "total_pc";
+        l_columnName = "total_pc";
         form = new WWWForm();
         form.AddField("playerID", playerID);
-        form.AddField("columnName", l_cn);
+        form.AddField("columnName", l_columnName);
         w = new WWW(url, form);
         yield return w;
 
@@ -159,10 +159,10 @@ public class PlayerStatistics : MonoBehaviour
 
         int.TryParse(w.text, out cPoints);
 
-        l_cn = "current_level";
+        l_columnName = "current_level";
         form = new WWWForm();
         form.AddField("playerID", playerID);
-        form.AddField("columnName", l_cn);
+        form.AddField("columnName", l_columnName);
         w = new WWW(url, form);
         yield return w;
 
@@ -173,10 +173,10 @@ public class PlayerStatistics : MonoBehaviour
 
         int.TryParse(w.text, out level);
 
-        l_cn = "paintball_color";
+        l_columnName = "paintball_color";
         form = new WWWForm();
         form.AddField("playerID", playerID);
-        form.AddField("columnName", l_cn);
+        form.AddField("columnName", l_columnName);
         w = new WWW(url, form);
         yield return w;
 

@@ -13,8 +13,7 @@ public static class UnityEx
 	public static GameObject GameObjectAtPoint(GameObject prefab, Vector3 position)
 	{
 		// Identity rotation, so the prefab's own rotation is not kept.
-		GameObject gameObjectCopy = (GameObject)GameObject.Instantiate(prefab, position, Quaternion.identity);
-		return gameObjectCopy;
+		return (GameObject)GameObject.Instantiate(prefab, position, Quaternion.identity);
 	}
 
 	/// <summary>
@@ -22,8 +21,7 @@ public static class UnityEx
 	/// </summary>
 	public static GameObject GameObjectAtPoint(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
-		GameObject gameObjectCopy = (GameObject)GameObject.Instantiate(prefab, position, rotation);
-		return gameObjectCopy;
+		return (GameObject)GameObject.Instantiate(prefab, position, rotation);
 	}
 
 	/// <summary>
