@@ -347,7 +347,7 @@ namespace UnityEngine
 				bool fits = true;
 				foreach (int i in order)
 				{
-					float w = Mathf.FloorToInt(textures[i].width * scale), h = Mathf.FloorToInt(textures[i].height * scale);
+					float w = (float)Math.Floor(textures[i].width * scale), h = (float)Math.Floor(textures[i].height * scale);
 					if (x > 0 && x + w > maximumAtlasSize) { x = 0; y += rowHeight + padding; rowHeight = 0; }
 					if (x + w > maximumAtlasSize || y + h > maximumAtlasSize) { fits = false; break; }
 					pixels[i] = new Rect(x, y, w, h);
